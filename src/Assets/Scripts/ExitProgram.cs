@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ExitProgram : MonoBehaviour {
+
+	public void Quit(){
+		Application.Quit();
+	}
+}
