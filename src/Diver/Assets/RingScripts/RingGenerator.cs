@@ -15,9 +15,11 @@ public class RingGenerator : MonoBehaviour
     {
         if (Input.GetButtonDown("Ring"))
         {
+            Instantiate(ringPrefab, ringGen.position, ringGen.rotation);
         }
         if (Input.GetButtonDown("Bird"))
         {
+            Instantiate(birdPrefab, birdGen.position, birdGen.rotation);
         }
     }
 }
