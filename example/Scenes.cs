@@ -218,8 +218,8 @@ public static class Scenes
         (objectManager.gameOverSound, objectManager.tickTockSound) = (Clip("GameOver"), Clip("TickTock"));
 
         RingGenerator generator = new GameObject("RingGenerator").AddComponent<RingGenerator>();
-        generator.ringGen = Make("RingGen", generator.gameObject, null, 0, -1).transform;
-        generator.birdGen = Make("BirdGen", generator.gameObject, null, 0, -1).transform;
+        generator.ringGen = Make("RingGen", generator.gameObject, null, 0, -0.5f).transform;
+        generator.birdGen = Make("BirdGen", generator.gameObject, null, 0, -0.5f).transform;
         (generator.ringPrefab, generator.birdPrefab) = (ring, bird);
         generator.mainCam = cameraObject.GetComponent<Camera>();
 

@@ -84,7 +84,7 @@ public class GameInit : MonoBehaviour {
             {
                 highScores.Add(save.highScoreAmount[i]);
             }
-            if (save.noOfStars == null)
+            if (save.noOfStars == null || save.noOfStars.Count == 0)
             {
                 for (int i = 0; i < save.highScoreAmount.Count; i++)
                 {
