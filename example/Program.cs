@@ -50,7 +50,7 @@ public static class Host
         switch (word[0])
         {
             case "wait":
-                for (int i = 0; i < Math.Round(float.Parse(name, CultureInfo.InvariantCulture) / Engine.FrameTime) && !Engine.quit; i++) Frame();
+                for (int i = 0; i < Math.Max(1, Math.Round(float.Parse(name, CultureInfo.InvariantCulture) / Engine.FrameTime)) && !Engine.quit; i++) Frame();
                 break;
             case "tap": Tap(name); Frame(); break;
             case "slide": GameObject.Find(name).GetComponent<Slider>().value = float.Parse(word[2], CultureInfo.InvariantCulture); Frame(); break;

@@ -37,12 +37,6 @@ public abstract class Play : IDisposable
     protected static int Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
     protected static string Sprite(string button) => GameObject.Find(button).transform.Find("Stars").GetComponent<Image>().sprite?.name;
 
-    // Ten birds from the RingGenerator's Bird button, each hitting the player.
-    protected static void Die()
-    {
-        for (int i = 0; i < 10; i++) Do("hold Bird", "release Bird");
-    }
-
     // From the menu through the loading scene to the level, until play starts.
     protected static void StartLevel(int level)
     {
@@ -50,26 +44,41 @@ public abstract class Play : IDisposable
         Do("wait 3", "tap LevelButton" + level, "wait 4");
     }
 
-    // Tilts toward the next thing with the tag coming up (where it will cross the player), a frame at a time,
-    // until done() or the time is up.
+    // Ten birds from the RingGenerator's Bird button, each hitting the player brought over its point.
+    protected static void Die()
+    {
+        Transform player = GameObject.Find("Player").transform;
+        float x = GameObject.Find("BirdGen").transform.position.x;
+        Steer(() => x, () => Mathf.Abs(player.position.x - x) < 0.2f, 10);
+        for (int i = 0; i < 10; i++) Do("hold Bird", "release Bird");
+    }
+
+    // Tilts toward the next thing with the tag coming up, where it will cross the player, until done().
     protected static void Chase(string tag, Func<bool> done, float seconds = 30)
     {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
+        Transform player = GameObject.Find("Player").transform;
+        Steer(() =>
         {
-            Transform player = GameObject.Find("Player").transform;
             GameObject target = GameObject.FindGameObjectsWithTag(tag)
                 .Where(g => g.transform.position.y < player.position.y + 0.3f)
                 .OrderByDescending(g => g.transform.position.y).FirstOrDefault();
-            float tilt = 0;
-            if (target != null)
-            {
-                Vector2 v = target.GetComponent<Rigidbody2D>().velocity;
-                float y = target.transform.position.y, x = target.transform.position.x;
-                float meet = v.y > 0 ? x + v.x * (player.position.y - y) / v.y : x;
-                float drift = player.GetComponent<Rigidbody2D>().velocity.x;
-                tilt = Math.Clamp((meet - player.position.x) * 0.5f - drift * 0.15f, -0.3f, 0.3f);
-            }
+            if (target == null) return player.position.x;
+            Vector2 v = target.GetComponent<Rigidbody2D>().velocity;
+            Vector3 p = target.transform.position;
+            return v.y > 0 ? p.x + v.x * (player.position.y - p.y) / v.y : p.x;
+        }, done, seconds);
+    }
+
+    // Tilts the phone a frame at a time to bring the player to x.
+    protected static void Steer(Func<float> x, Func<bool> done, float seconds)
+    {
+        GameObject player = GameObject.Find("Player");
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+        {
+            float drift = player.GetComponent<Rigidbody2D>().velocity.x;
+            float tilt = Math.Clamp((x() - player.transform.position.x) * 0.5f - drift * 0.15f, -0.3f, 0.3f);
             Do("tilt " + tilt.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
+        Do("tilt 0");
     }
 }
