@@ -14,7 +14,7 @@ public static class Program
 {
     public static void Main()
     {
-        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Diver");
+        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Diver");
         Console.Write(Host.Start());
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
