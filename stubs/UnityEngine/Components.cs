@@ -57,15 +57,12 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
+    // Writes each sound it plays to the log, none while paused.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool isPlaying { get; private set; }
         bool paused;
-        public void Play() { isPlaying = true; paused = false; }
-        public void Stop() => isPlaying = paused = false;
-        public void Pause() { paused = isPlaying; isPlaying = false; }
-        public void UnPause() { isPlaying = isPlaying || paused; paused = false; }
+        public void Pause() => paused = true;
+        public void UnPause() => paused = false;
         public void PlayOneShot(AudioClip oneShot)
         {
             if (!paused) Debug.Log("Sound: " + oneShot?.name);

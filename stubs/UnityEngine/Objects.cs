@@ -19,7 +19,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && Dead(this);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null, null);
@@ -43,7 +42,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         // A RectTransform among the types takes the place of the Transform, as for UI objects in Unity.
         public GameObject(string name, params Type[] types)
         {
