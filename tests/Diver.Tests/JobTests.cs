@@ -178,9 +178,15 @@ public class JobTests : Play
         int score = Score.currentScore;
         Chase("Diamond", () => Score.currentScore > score + 400);
         Assert.Equal(score + 500, Score.currentScore);
-        int health = Health.currentHealth;
-        Chase("Life", () => Health.currentHealth > health || (health = Health.currentHealth) < 0);
-        Assert.Equal(health + 25, Health.currentHealth);
+        // A bird may hit on the way: compare with the health just before the orb.
+        int before = Health.currentHealth;
+        Chase("Life", () =>
+        {
+            if (Health.currentHealth > before) return true;
+            before = Health.currentHealth;
+            return false;
+        });
+        Assert.Equal(before + 25, Health.currentHealth);
     }
 
     [Fact]
