@@ -88,7 +88,6 @@ public class ObjectManager : MonoBehaviour
         {
             GameObject ringObject = Spawn(ringPrefab, Random.Range(-0.4f, 0.4f) * ViewWidth());
             Ring ring = ringObject.GetComponent<Ring>();
-            ring.rb.velocity = new Vector2(0, riseSpeed);
             ring.RingMoving = true;
             // Show an arrow at the bottom edge where the ring will come in.
             Vector3 arrowPosition = new Vector3(ringObject.transform.position.x, mainCamera.transform.position.y - mainCamera.orthographicSize + 0.5f, 0);
@@ -117,7 +116,7 @@ public class ObjectManager : MonoBehaviour
     {
         while (!playerScore.nextLevel)
         {
-            Spawn(diamondPrefab, Random.Range(-0.4f, 0.4f) * ViewWidth()).GetComponent<Rigidbody2D>().velocity = new Vector2(0, riseSpeed);
+            Spawn(diamondPrefab, Random.Range(-0.4f, 0.4f) * ViewWidth());
             yield return new WaitForSeconds(diamondDelay);
         }
     }
@@ -127,17 +126,19 @@ public class ObjectManager : MonoBehaviour
         while (!playerScore.nextLevel)
         {
             yield return new WaitForSeconds(lifeDelay);
-            Spawn(lifePrefab, Random.Range(-0.4f, 0.4f) * ViewWidth()).GetComponent<Rigidbody2D>().velocity = new Vector2(0, riseSpeed);
+            Spawn(lifePrefab, Random.Range(-0.4f, 0.4f) * ViewWidth());
         }
     }
 
-    // Spawn just below the view, pushed like everything else while the player dives.
+    // Spawn just below the view, rising, and pushed like everything else while the player dives.
     GameObject Spawn(GameObject prefab, float x)
     {
         Vector3 view = mainCamera.transform.position;
         GameObject spawned = Instantiate(prefab, new Vector3(view.x + x, view.y - mainCamera.orthographicSize - 1f, 0), Quaternion.identity);
+        Rigidbody2D body = spawned.GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(0, riseSpeed);
         if (accelerometerInput.isDiving)
-            spawned.GetComponent<Rigidbody2D>().AddRelativeForce(new Vector2(0, accelerometerInput.diveSpeed));
+            body.AddRelativeForce(new Vector2(0, accelerometerInput.diveSpeed));
         return spawned;
     }
 
