@@ -46,14 +46,14 @@ namespace UnityEngine
     {
         internal static readonly List<(Collider2D, Collider2D)> overlaps = new();
 
-        static Collider2D[] Colliders() => Engine.Live().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+        static Collider2D[] Colliders() => Engine.All<Collider2D>().Where(c => c.enabled).ToArray();
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
             Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Touches(point, radius)).ToArray();
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.Live().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToArray()) body.Step(dt);
+            foreach (Rigidbody2D body in Engine.All<Rigidbody2D>()) body.Step(dt);
             Collider2D[] all = Colliders();
             var now = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < all.Length; i++)
