@@ -71,7 +71,7 @@ public class JobTests : Play
         Host.Start();
         Assert.Equal(0.5f, Get<Slider>("MusicSlider").value);
         Assert.Equal(0.1f, Get<Slider>("SFXSlider").value);
-        Get<InitialiseGame>("InitialiseGame").sfxMixer.GetFloat("MusicVol", out float sfx);
+        Get<InitialiseGame>("InitialiseGame").sfxMixer.GetFloat("SFXVol", out float sfx);
         Assert.Equal(-20f, sfx, 2);
     }
 

@@ -87,9 +87,12 @@ public class RuleTests : Play
         Assert.Equal(325, player.eulerAngles.z, 1);
         Get<AccelerometerInput>("Player").enabled = false;
         Get<GyroscopeInput>("Player").enabled = true;
-        Input.gyro.rotationRateUnbiased = new Vector3(0, 0, 5);
+        Input.gyro.rotationRateUnbiased = new Vector3(0, 0, 8);
         Do("wait 1");
         Assert.Equal(35, player.eulerAngles.z, 1);
+        Input.gyro.rotationRateUnbiased = new Vector3(0, 0, -8);
+        Do("wait 0.05");
+        Assert.InRange(player.eulerAngles.z, 5, 30);
     }
 
     [Fact]

@@ -145,10 +145,8 @@ public class GyroscopeInput : MonoBehaviour {
             {
                 newRotation.z = -35;
             }
-            else
-            {
-                transform.eulerAngles = newRotation;
-            }
+            zRotation = newRotation.z;
+            transform.eulerAngles = newRotation;
 
             m_Rigidbody2D.AddForce(Input.acceleration * moveSpeed);
         }

@@ -7,7 +7,7 @@ public class SetVolume : MonoBehaviour
     public void SetLevel(float sliderVal)
     {
         // Music number / sound effect number.
-        mixer.SetFloat("MusicVol", Mathf.Log10(sliderVal) * 20);
+        mixer.SetFloat(transform.name == "MusicSlider" ? "MusicVol" : "SFXVol", Mathf.Log10(sliderVal) * 20);
 
         if (transform.name == "MusicSlider")
             PlayerPrefs.SetFloat("MusicVolume", sliderVal);

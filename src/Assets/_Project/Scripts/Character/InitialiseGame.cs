@@ -118,7 +118,7 @@ public class InitialiseGame : MonoBehaviour
         float musicTempFloat = PlayerPrefs.GetFloat("MusicVolume", 1f);
         float sfxTempFloat = PlayerPrefs.GetFloat("SFXVolume", 1f);
         musicMixer.SetFloat("MusicVol", Mathf.Log10(musicTempFloat)*20);
-        sfxMixer.SetFloat("MusicVol", Mathf.Log10(sfxTempFloat)*20);
+        sfxMixer.SetFloat("SFXVol", Mathf.Log10(sfxTempFloat)*20);
         musicSlider.value = musicTempFloat;
         sfxSlider.value = sfxTempFloat;
     }
