@@ -4,8 +4,7 @@ public class GyroscopeInput : MonoBehaviour {
 	
 	void Start(){
 
-        Quaternion a	 = new Quaternion (0f, 0f, Input.gyro.attitude.z, 0);
-		transform.localRotation = a;
+		transform.localRotation = new Quaternion (0f, 0f, Input.gyro.attitude.z, 0);
         previousEulerAngles = transform.eulerAngles;
         m_Rigidbody2D = GetComponent<Rigidbody2D>();
         countdownController = GameObject.FindGameObjectWithTag("TimerText").GetComponent<CountdownController>();
