@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on.
+// The rules the game rests on.
 public class RuleTests : Play
 {
     static void Restart() => Do("tap RestartButton", "wait 0.1");

@@ -5,8 +5,8 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// One test for each job in DESIGN.md, played through the start.
-public class JobTests : Play
+// One test for each thing the game does, played through the start.
+public class GameTests : Play
 {
     [Fact]
     public void SplashFadesIntoTheMenuOnTheFirstVisitOnly()
